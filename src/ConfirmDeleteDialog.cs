@@ -82,7 +82,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 		{
 			InitializeComponent();
 			// init your user interface here:
-			if (Application.Shared != null)
+			if (TELTATRO.AppKit.Application.Shared != null)
 			{
 				// The splitter wrap is only done when a shared application instance exists.
 				WrapInVerticalSplitter(mTable, mBrowser);
@@ -99,9 +99,9 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 		{
 			base.InitLocalizedStrings();
 
-			mCancel.Text = SharedStrings.DialogCancel;
+			mCancel.Text = TELTATRO.AppKit.SharedStrings.DialogCancel;
 			label1.Text = S.Get(16, "Some previously imported documents have been changed, do you want to overwrite these?\r\n "); //$NON-NLS-1$ //$NON-NLS-2$
-			mOK.Text = SharedStrings.DialogOK;
+			mOK.Text = TELTATRO.AppKit.SharedStrings.DialogOK;
 			mSelectAll.Text = S.Get(49, "Select All"); //$NON-NLS-1$
 			mClearAll.Text = S.Get(99, "Clear All"); //$NON-NLS-1$
 			mClearSelected.Text = S.Get(163, "Clear Selected"); //$NON-NLS-1$

@@ -21,6 +21,28 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 
 	public class ImportEnterProjectInfoDialogPage : Dialog
 	{
+		IUrl mProjectUrl;
+
+		//
+		// ForNewProject: false when the import goes into the open project, whose folder exists.
+		//
+		public bool ForNewProject { get; set; }
+
+		//
+		// ProjectUrl: the open project's file. Its folder gives the project name and the folder above
+		// it the project folder.
+		//
+		public IUrl ProjectUrl
+		{
+			get { return mProjectUrl; }
+			set
+			{
+				mProjectUrl = value;
+				RootDialog.PropertyBag["attribute_ProjectName"] = value.ToFolder().Name;
+				RootDialog.PropertyBag["attribute_ProjectFolder"] = value.ToFolder().ToFolder().ToFileSystemPath();
+			}
+		}
+
 		//
 		// Constructor.
 		// 
@@ -108,7 +130,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 				WizardDialog.WizardSubheading= S.Get( 109, "Enter Project Info..." );
 				// Set on every activation, since other pages may have changed the wizard's next
 				// page.
-				WizardDialog.SetNextPage( "BreakOnStyles" );
+				WizardDialog.SetNextPage( "SourceFilesFrameMaker" );
 			}
 		}
 
@@ -139,8 +161,8 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			IUrl projectFolderUrl= projectUrl.AddFile(projectName);
 			// Runs each time the page is shown, so defaults saved from an earlier run that now
 			// point at an existing project are replaced with a unique name before the user sees
-			// them.
-			if (projectFolderUrl.DoesDirectoryExist())
+			// them. The open project's folder is kept when the import goes into it.
+			if (ForNewProject && projectFolderUrl.DoesDirectoryExist())
 				GenerateAndSetUniqueFile(sync_attribute_ProjectName, sync_attribute_ProjectFolder, 
                     Url.UserDocumentsPath.AddFolder(SharedStrings.MyProjects));
 		}
@@ -209,8 +231,9 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			projectFolderUrl.AppendFolder(projectName);
 			
 			// The target is the project name appended as a folder under the chosen parent, so an
-			// existing folder of that name blocks the import even when the parent itself is fine.
-			if (FileSystem.Shared.DoesDirectoryExist(projectFolderUrl))
+			// existing folder of that name blocks the import even when the parent itself is fine,
+			// unless the import goes into the open project.
+			if (ForNewProject && FileSystem.Shared.DoesDirectoryExist(projectFolderUrl))
 			{
 				UA.Format( S.Get( 112, "The folder {0} already exists."
 									   + "\nPlease enter another project name or pick another folder."), 

@@ -46,7 +46,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 
 		public override void InitLocalizedStrings() {
 			base.InitLocalizedStrings();
-			mCancel.Text = SharedStrings.DialogCancel;
+			mCancel.Text = TELTATRO.AppKit.SharedStrings.DialogCancel;
 			mSaveLog.Text = S.Get(143, "Save Log");
 			Text = S.Get(144, "Import Progress");
 		}

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CoreKit;
+using TELTATRO.CatapultFrameImportKit;
 
 namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 {
@@ -84,9 +85,9 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			if (WizardDialog != null)
 			{
 				WizardDialog.WizardSubheading = S.Get(50, "Reuse Previous Import Data..."); //$NON-NLS-1$
-				// This page always proceeds to the source-files page, whether or not import data
+				// This page always proceeds to the project-info page, whether or not import data
 				// was chosen.
-				WizardDialog.SetNextPage("SourceFiles"); //$NON-NLS-1$
+				WizardDialog.SetNextPage("ProjectInfoFrameMaker"); //$NON-NLS-1$
 			}
 		}
 

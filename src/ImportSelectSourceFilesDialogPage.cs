@@ -473,7 +473,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			if (WizardDialog != null)
 			{
 				WizardDialog.WizardSubheading = S.Get(124, "Select FrameMaker documents to import...");
-				WizardDialog.SetNextPage("ProjectInfo");
+				WizardDialog.SetNextPage("BreakOnStylesFrameMaker");
 			}
 		}
 

@@ -5,6 +5,7 @@ using TELTATRO.CatapultImportStylesEditorKit;
 using TELTATRO.CatapultImportUserInterfaceKit;
 using TELTATRO.CatapultProjectKit;
 using TELTATRO.CoreKit;
+using TELTATRO.CatapultFrameImportKit;
 
 namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 	/// <summary>

@@ -34,6 +34,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 		}
 
 		public IImporter Importer { get { return (mImporter); } }
+		FrameImporter IFrameImportDialog.Importer { get { return (mImporter); } }
 		UrlList IFrameImportDialog.CollectStylesheets() { return (base.CollectStylesheets()); }
 
 		#region Construction
@@ -42,10 +43,11 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			HelpSystemCSHID = "Import_FrameMaker_Wizard";
 			// A new project is also required when no project is open, even if newProject is false.
 			bool projectNeeded = newProject || (CurrentProject == null);
-			ImportEnterProjectInfoDialogPage importEnterProjectInfoDialogPage = new ImportEnterProjectInfoDialogPage("FrameMaker");
+			ImportEnterProjectInfoDialogPage importEnterProjectInfoDialogPage = new ImportEnterProjectInfoDialogPage();
 			importEnterProjectInfoDialogPage.ForNewProject = projectNeeded;
+			AddPage(new ImportSelectImportFileDialogPage(), "ImportFile" + "FrameMaker");
 			AddPage(importEnterProjectInfoDialogPage, "ProjectInfo" + "FrameMaker");
-			AddPage(new ImportSelectSourceFilesDialogPage("FrameMaker"), "SourceFiles" + "FrameMaker");
+			AddPage(new ImportSelectSourceFilesDialogPage(), "SourceFiles" + "FrameMaker");
 			AddPage(new ImportBreakOnStylesDialogPage(), "BreakOnStyles" + "FrameMaker");
 			AddPage(new ImportOptionsDialogPage(), "Options" + "FrameMaker");
 			AddPage(new ImportSelectStylesDialogPage(), "SelectStylesheet" + "FrameMaker");
@@ -303,6 +305,8 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 		{
 			switch (currentPage)
 			{
+				case "ImportFileFrameMaker":
+					return ("ProjectInfoFrameMaker");
 				case "ProjectInfoFrameMaker":
 					return ("SourceFilesFrameMaker");
 				case "SourceFilesFrameMaker":

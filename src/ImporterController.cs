@@ -165,9 +165,10 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 
             if (overwriteUrls.Count != 0 && !mRunWithoutUI)
             {
-                using (ConfirmDeleteDialog dlg = new ConfirmDeleteDialog("FrameMaker"))
+                using (ConfirmDeleteDialog dlg = new ConfirmDeleteDialog())
                 {
                     dlg.OutUrls = overwriteUrls;
+                    dlg.ProjectRoot = mRealTargetFolder;
                     if (dlg.Run(mRefControl) == DialogResult.Cancel)
                     {
                         return false;
@@ -502,7 +503,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
             }
             else
             {
-                using (ImportProgressDialog dlg = new ImportProgressDialog("FrameMaker"))
+                using (ImportProgressDialog dlg = new ImportProgressDialog())
                 {
                     dlg.Importer = mFrameImporter;
                     dlg.Run(mRefControl);
@@ -527,7 +528,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                     dlg.OutUrls = mOutputFiles;
                     dlg.ProjectRoot = mTempTargetFolder;
                     // for commandButton enabling
-                    dlg.ImporterController = this;
+                    dlg.Importer = this;
                     DialogResult result = DialogResult.OK;
                     if (!mRunWithoutUI)
                     {

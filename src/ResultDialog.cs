@@ -58,7 +58,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 		
 		public override void InitLocalizedStrings() {
 			base.InitLocalizedStrings();
-			mCancel.Text = SharedStrings.DialogCancel;
+			mCancel.Text = TELTATRO.AppKit.SharedStrings.DialogCancel;
 			label1.Text = S.Get(46, "The import is complete. Please review the generated documents and accept/cancel the import.");
 			mOK.Text = S.Get(47, "Accept");
 			Text = S.Get(48, "Accept Imported Documents");
