@@ -38,7 +38,7 @@ namespace TELTATRO.AppKit
 			Controls.Add(buttons);
 			Controls.Add(mSubheading);
 			Controls.Add(mHeading);
-			ClientSize = new Size(640, 480);
+			ClientSize = new Size(560, 400);
 			CancelButton = mCancel;
 		}
 
@@ -59,8 +59,12 @@ namespace TELTATRO.AppKit
 
 		protected override IEnumerable<Dialog> HostedDialogs { get { return mPages.Values; } }
 
+		/// <summary>The wizard grows to the page's designed size; the page fills the wizard's page area.</summary>
 		public void AddPage(Dialog page, string key)
 		{
+			ClientSize = new Size(Math.Max(ClientSize.Width, page.ClientSize.Width), Math.Max(ClientSize.Height, page.ClientSize.Height + 80));
+			page.AutoSize = false;
+			page.MinimumSize = Size.Empty;
 			page.mWizard = this;
 			page.TopLevel = false;
 			page.FormBorderStyle = FormBorderStyle.None;

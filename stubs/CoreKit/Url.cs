@@ -86,7 +86,7 @@ namespace TELTATRO.CoreKit
 
 		public IUrl AddFolder(string name) { return new Url(Path.Combine(mText, name)); }
 		public IUrl AddFile(string name) { return new Url(Path.Combine(mText, name)); }
-		public IUrl AddFile(string name, string extension) { return new Url(Path.Combine(mText, name + "." + extension)); }
+		public IUrl AddFile(string name, string extension) { return new Url(Path.Combine(mText, Path.ChangeExtension(name, extension))); }
 		public void AppendFile(string name) { mText = Path.Combine(mText, name); }
 		public void AppendFolder(string name) { mText = Path.Combine(mText, name); }
 
