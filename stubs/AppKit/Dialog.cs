@@ -450,7 +450,11 @@ namespace TELTATRO.AppKit
 						number.Value = Math.Max(number.Minimum, Math.Min(number.Maximum, d));
 				}
 				else if (c is DataGridView)
-					AddList(c, new StringList(text, Delimiter(c)[0], false), true);
+				{
+					// A grid without its columns yet is filled when its page is shown.
+					if (((DataGridView)c).ColumnCount > 0)
+						AddList(c, new StringList(text, Delimiter(c)[0], false), true);
+				}
 				else if (c is ComboBox && ((ComboBox)c).Items.OfType<DialogItem>().Any(i => i.Value == text))
 					((ComboBox)c).SelectedItem = ((ComboBox)c).Items.OfType<DialogItem>().First(i => i.Value == text);
 				else if (Radios(c).Any())
