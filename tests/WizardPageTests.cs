@@ -40,6 +40,7 @@ public class WizardPageTests
 	[Fact]
 	public void ProjectInfoOffersDefaultsRefusesAnExistingFolderAndKeepsTheNameForTheNextRun()
 	{
+		System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Support.NewFolder());
 		string folder = Support.NewFolder();
 		Directory.CreateDirectory(Path.Combine(folder, "Existing"));
 		using (ImportWizardDialog wizard = Open("ProjectInfoFrameMaker"))
