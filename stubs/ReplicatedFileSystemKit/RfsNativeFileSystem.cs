@@ -11,12 +11,10 @@ namespace TELTATRO.ReplicatedFileSystemKit
 
 		public RfsNativeFileSystem(IUrl root) { mRoot = root; }
 
-		/// <summary>Deletes a file or folder below the root, or moves it to the user's trash when recycling.</summary>
+		/// <summary>Deletes a file or folder (a relative one is taken from the root), or moves it to the user's trash when recycling.</summary>
 		public void Delete(IUrl url, bool recycle)
 		{
-			string path = url.ToFileSystemPath();
-			if (!path.StartsWith(mRoot.ToFileSystemPath()))
-				throw new IOException(string.Format("{0} is not in {1}.", path, mRoot.ToFileSystemPath()));
+			string path = Path.Combine(mRoot.ToFileSystemPath(), url.ToFileSystemPath());
 			if (recycle)
 			{
 				string trash = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Trash", "files");
