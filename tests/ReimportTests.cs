@@ -116,6 +116,31 @@ public class ReimportTests
 	}
 
 	[Fact]
+	public void WithUITheChangedTopicsAreOfferedForOverwritingAndTheUncheckedOnesKept()
+	{
+		CatapultProject project = Support.NewProject("Offered");
+		CatapultImportFrameFile settings = FirstImport(project);
+		string content = project.ContentFolder.ToFileSystemPath();
+		string edited = Path.Combine(content, "Introduction.htm");
+		File.WriteAllText(edited, "<html><body><p>Edited</p></body></html>");
+		File.SetLastWriteTime(edited, DateTime.Now.AddMinutes(1));
+		settings.NewTopicStyles.Clear();
+		ImporterController reimport = Import(project, settings, true);
+		reimport.RunWithoutUI = false;
+		string[] offered = null;
+		Support.When<ConfirmDeleteDialog>(d => true, d =>
+		{
+			offered = Support.Find<DataGridView>(d, "mTable").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["File"].Value + " in " + r.Cells["Folder"].Value).ToArray();
+			Support.Click(d, "mOK");
+		});
+		Support.When<ResultDialog>(d => true, d => Support.Click(d, "mOK"));
+		Assert.True(reimport.ImportAsync().Result);
+		Assert.Equal(new[] { "Introduction.htm in Content" }, offered);
+		Assert.Equal(new[] { "Introduction.htm", "Resources/Stylesheets/intro.css" }, Support.Files(content, "*"));
+		Assert.Contains("Edited", File.ReadAllText(edited));
+	}
+
+	[Fact]
 	public void AReadOnlyFileInTheTargetStopsTheReimportBeforeAnythingIsDeleted()
 	{
 		CatapultProject project = Support.NewProject("ReadOnly");

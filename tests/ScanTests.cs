@@ -50,6 +50,20 @@ public class ScanTests
 	}
 
 	[Fact]
+	public void LockFilesAreRemovedAndASharePointDocumentIsScannedFromALocalCopy()
+	{
+		string folder = Support.NewFolder();
+		string chapter = Path.Combine(folder, "ch1.fm");
+		File.Copy(Support.Sample("ch1.fm"), chapter);
+		File.WriteAllText(chapter + ".lck", "");
+		ImporterController scanner = Scanner(true, "sharepoint:" + chapter);
+		Assert.True(scanner.ScanSourceFiles());
+		Assert.False(File.Exists(chapter + ".lck"));
+		Assert.StartsWith("MCSP", scanner.MifFiles.Single().Name);
+		Assert.Contains("ContentsTOC", scanner.GetUsedParagraphStyles());
+	}
+
+	[Fact]
 	public void WithoutUIAMissingChapterThrowsItsLogEntry()
 	{
 		LogEntryException e = Assert.Throws<LogEntryException>(() => Scanner(true, Support.Sample("missing.book")).ScanSourceFiles());

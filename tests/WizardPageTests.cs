@@ -189,6 +189,33 @@ public class WizardPageTests
 	}
 
 	[Fact]
+	public void TheFormatAndConversionStyleEditorsChangeWhatThePagesHold()
+	{
+		using (ImportWizardDialog wizard = Open("OptionsFrameMaker", w => w.ImportDocument.ImportStyles.XmlDocument.DocumentElement.InnerXml = "<Style Type=\"paragraph\" Name=\"Body\">color: red;</Style>"))
+		{
+			Button edit = Find<Button>(wizard, "OptionsFrameMaker", "mEdit");
+			Assert.False(edit.Enabled);
+			Find<CheckBox>(wizard, "OptionsFrameMaker", "sync_attribute_AddContinuedLinks").Checked = true;
+			Support.When<TELTATRO.XmlFormatUserInterfaceKit.EditFormatDialog>(d => true, d =>
+			{
+				Support.Find<TextBox>(d, "mFormat").Text = "(continued in {title})";
+				d.AcceptButton.PerformClick();
+			});
+			edit.PerformClick();
+			Assert.Equal("(continued in {title})", wizard.PropertyBag.GetString("attribute_ContinuedLinkFormat"));
+
+			Support.Click(wizard, "mNext");
+			Support.When<Form>(f => Support.All<TELTATRO.CatapultImportStylesEditorKit.CatapultImportStylesEditor>(f).Any(), f =>
+			{
+				Support.All<DataGridView>(f).Single().Rows[0].Cells["Css"].Value = "color: green;";
+				f.AcceptButton.PerformClick();
+			});
+			Find<Button>(wizard, "SelectStylesheetFrameMaker", "mImportStyles").PerformClick();
+			Assert.Equal("color: green;", wizard.ImportDocument.ImportStyles.XmlDocument.DocumentElement.InnerText);
+		}
+	}
+
+	[Fact]
 	public void GoingBackSkipsValidation()
 	{
 		using (ImportWizardDialog wizard = Open("ProjectInfoFrameMaker"))
