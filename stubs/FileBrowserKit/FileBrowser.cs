@@ -2,8 +2,6 @@
 // opens SharePoint locations, since those are plain local files) and its delete progress dialog.
 using System;
 using System.ComponentModel;
-using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
@@ -33,40 +31,25 @@ namespace TELTATRO.FileBrowserKit
 	}
 
 	/// <summary>Deletes its files and folders on a worker thread; OK when all of them are gone.</summary>
-	public class DeleteProgressDialog : Dialog
+	public class DeleteProgressDialog : ThreadProgressDialog
 	{
-		readonly ProgressBar mProgress = new ProgressBar { Dock = DockStyle.Top };
-		readonly Button mCancel = new Button { Text = SharedStrings.DialogCancel, DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-
 		public DeleteProgressDialog()
 		{
 			Text = "Deleting Files";
-			ClientSize = new Size(360, 60);
-			Controls.Add(mCancel);
-			Controls.Add(mProgress);
-			CancelButton = mCancel;
-			EnableBackgroundThread = true;
+			BackgroundJob += delegate
+			{
+				SetProgress(0, SourceUrls.Count);
+				foreach (Url url in SourceUrls)
+				{
+					ExecContext.ThrowOnAborted();
+					Rfs.Delete(url, Recycle);
+					IncProgress(1);
+				}
+			};
 		}
 
 		public UrlList SourceUrls { get; set; }
 		public RfsNativeFileSystem Rfs { get; set; }
 		public bool Recycle { get; set; }
-		public override ProgressBar ProgressBar { get { return mProgress; } }
-
-		protected override void OnDoBackgroundThreadTask(EventArgs e)
-		{
-			SetProgress(0, SourceUrls.Count);
-			foreach (Url url in SourceUrls)
-			{
-				ExecContext.ThrowOnAborted();
-				Rfs.Delete(url, Recycle);
-				IncProgress(1);
-			}
-		}
-
-		protected override void OnBackgroundThreadFinished(EventArgs e)
-		{
-			CloseDialog(Aborted || Failed ? DialogResult.Cancel : DialogResult.OK);
-		}
 	}
 }
