@@ -70,6 +70,7 @@ public class ImportTests
 	public void CancellingTheResultDialogLeavesNoProject()
 	{
 		string folder = Support.NewFolder();
+		string[] targets = Directory.GetDirectories(Path.GetTempPath(), "ImportTarget*");
 		using (ImportWizardDialog wizard = ReadyToImport(folder))
 		{
 			Support.When<ResultDialog>(d => true, d => Support.Click(d, "mCancel"));
@@ -78,6 +79,7 @@ public class ImportTests
 			Assert.True(wizard.Visible);
 		}
 		Assert.Empty(Directory.GetFileSystemEntries(folder));
+		Assert.Equal(targets, Directory.GetDirectories(Path.GetTempPath(), "ImportTarget*"));
 	}
 
 	[Fact]

@@ -106,7 +106,7 @@ namespace TELTATRO.AppKit
 				ShowPage(mFirstKey);
 		}
 
-		/// <summary>Shows a page: its controls are loaded from the bag each time, then it is activated.</summary>
+		/// <summary>Shows a page: its controls are loaded from the bag each time, then it is made visible and activated.</summary>
 		void ShowPage(string key)
 		{
 			Dialog page = mPages[key];
@@ -118,8 +118,8 @@ namespace TELTATRO.AppKit
 				page.InitDialog();
 			page.ReloadFromPropertyBag(PropertyBag);
 			page.Visible = true;
-			page.RaiseDialogActivated();
 			page.RaiseDialogVisible();
+			page.RaiseDialogActivated();
 			page.RaiseUpdateUI(null);
 			UpdateButtons();
 		}
