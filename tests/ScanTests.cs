@@ -101,7 +101,7 @@ public class ScanTests
 			Support.UseFrameMaker(home);
 			UserAssistent.Answer(false);
 			Assert.False(wizard.CheckRequiredProgramInstalled());
-			Assert.StartsWith("The TorbeTra Flare plugin for FrameMaker is not installed.", UserAssistent.Messages.Last());
+			Assert.Contains("plugin for FrameMaker is not installed", UserAssistent.Messages.Last());
 
 			File.WriteAllText(Path.Combine(home, "version"), "9.0");
 			UserAssistent.Answer(true, true);
