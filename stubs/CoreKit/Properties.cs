@@ -40,11 +40,6 @@ namespace TELTATRO.CoreKit
 		public string GetString(PropertyPath path) { return GetString(path.ToKey(mDelimiter)); }
 
 		/// <summary>Takes a bool, or the text "True" or "False" as a radio button's Tag holds it.</summary>
-		public bool GetBoolean(string key, bool defaultValue)
-		{
-			bool result;
-			object value = this[key];
-			return value is bool ? (bool)value : bool.TryParse(value as string, out result) ? result : defaultValue;
-		}
+		public bool GetBoolean(string key, bool defaultValue) { return Value.GetBooleanValue(this[key], defaultValue); }
 	}
 }
