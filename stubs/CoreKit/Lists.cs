@@ -103,13 +103,18 @@ namespace TELTATRO.CoreKit
 			return list;
 		}
 
-		/// <summary>The entries whose file was written after it was stamped.</summary>
+		/// <summary>
+		/// The entries whose file's write time is no longer the one it was stamped with. Times are compared to
+		/// the second, as a copy may keep a write time less precisely.
+		/// </summary>
 		public UrlTimeStampList ToChangedList()
 		{
 			UrlTimeStampList list = new UrlTimeStampList();
-			list.AddRange(this.Where(t => t.Url.TryGetLastWriteTime() > t.LastLoadTime));
+			list.AddRange(this.Where(t => Seconds(t.Url.TryGetLastWriteTime()) != Seconds(t.LastLoadTime)));
 			return list;
 		}
+
+		static long Seconds(DateTime time) { return time.Ticks / TimeSpan.TicksPerSecond; }
 
 		public int IndexOf(IUrl url) { return FindIndex(t => t.Url.Equals(url)); }
 
