@@ -102,7 +102,7 @@ public class ReimportTests
 		Assert.Equal(new[] { "Introduction.htm", "Resources/Stylesheets/intro.css", "Who_Should_Read_It.htm" }, Support.Files(content, "*"));
 		string edited = Path.Combine(content, "Introduction.htm");
 		File.WriteAllText(edited, "<html><body><p>Edited</p></body></html>");
-		File.SetLastWriteTime(edited, DateTime.Now.AddMinutes(1));
+		File.SetLastWriteTime(edited, DateTime.Now.AddMinutes(-1));
 
 		settings.NewTopicStyles.Clear();
 		ImporterController reimport = Import(project, settings, true);
@@ -112,7 +112,8 @@ public class ReimportTests
 
 		CatapultImportFrameFile rewritten = new CatapultImportFrameFile(null);
 		Assert.True(rewritten.TryLoad(settings.SourceUrl, false));
-		Assert.Equal(new[] { "intro.css", "intro.fltoc" }, rewritten.GeneratedFiles.Select(f => f.Url.Name).OrderBy(n => n));
+		Assert.Equal(new[] { "intro.css", "intro.fltoc", "Introduction.htm" }, rewritten.GeneratedFiles.Select(f => f.Url.Name).OrderBy(n => n));
+		Assert.Equal(new[] { "Introduction.htm" }, rewritten.GeneratedFiles.ToChangedList().Select(f => f.Url.Name));
 	}
 
 	[Fact]
@@ -123,7 +124,7 @@ public class ReimportTests
 		string content = project.ContentFolder.ToFileSystemPath();
 		string edited = Path.Combine(content, "Introduction.htm");
 		File.WriteAllText(edited, "<html><body><p>Edited</p></body></html>");
-		File.SetLastWriteTime(edited, DateTime.Now.AddMinutes(1));
+		File.SetLastWriteTime(edited, DateTime.Now.AddMinutes(-1));
 		settings.NewTopicStyles.Clear();
 		ImporterController reimport = Import(project, settings, true);
 		reimport.RunWithoutUI = false;

@@ -41,7 +41,8 @@ namespace TELTATRO.CatapultFrameImportKit
 		public CatapultProject TemporaryProject { get; set; }
 		public CatapultImportFrameFile ImportDocument { get; set; }
 		public bool NewProjectImport { get; set; }
-		/// <summary>Paths relative to the project base that must not be written.</summary>
+		/// <summary>Paths, relative to the project base, of files the project already holds. They are written like the
+		/// rest; where the project's copy is older, the controller's copy into the project keeps it.</summary>
 		public StringList NonOverwritableFiles { get; set; } = new StringList();
 		public CssStylesheet PrimaryCss { get; set; }
 		public bool Failed { get; set; }
@@ -107,17 +108,11 @@ namespace TELTATRO.CatapultFrameImportKit
 		}
 
 		/// <summary>
-		/// Writes the file unless it is one that must not be overwritten, and lists it in OutputUrls.
+		/// Writes the file and lists it in OutputUrls.
 		/// </summary>
 		void WriteFile(IUrl url, Action<IUrl> write)
 		{
-			string relative = url.ToRelative(TemporaryProject.BaseUrl).ToString();
-			if (NonOverwritableFiles.Contains(relative))
-			{
-				ExecContext.LogStandard("Skipped {0}: it exists in the project.", relative);
-				return;
-			}
-			ExecContext.LogStandard("Writing {0}", relative);
+			ExecContext.LogStandard("Writing {0}", url.ToRelative(TemporaryProject.BaseUrl).ToString());
 			Directory.CreateDirectory(url.ToFolder().ToFileSystemPath());
 			write(url);
 			OutputUrls.Add(url.ToUrl());
