@@ -499,6 +499,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
             {
                 mFrameImporter.FramePlugin.CheckAndThrowDistillerVersionException();
                 
+                mFrameImporter.ExecContext = this.ExecContext;
                 await mFrameImporter.ImportAsync();
             }
             else

@@ -155,6 +155,17 @@ public class ReimportTests
 	}
 
 	[Fact]
+	public void AHeadlessImportThatFailsToConvertLogsWhyInTheControllersContext()
+	{
+		CatapultProject project = Support.NewProject("Unconvertible");
+		CatapultImportFrameFile settings = new CatapultImportFrameFile(null);
+		settings.Files.Add(new Url(Support.Sample("badtable.mif")));
+		ImporterController controller = Import(project, settings, false);
+		Assert.False(controller.ImportAsync().Result);
+		Assert.Contains(controller.ExecContext.Lines, l => l.Contains("Failed to convert badtable.mif: Table 9 is anchored in the text but not defined."));
+	}
+
+	[Fact]
 	public void AHeadlessImportWithoutFrameMakerOrItsPluginRaisesItsLogEntry()
 	{
 		CatapultProject project = Support.NewProject("Headless");
