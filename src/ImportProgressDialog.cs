@@ -155,9 +155,6 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 				UserAssistent ua = new UserAssistent();
 				ua.ReportException(S.Get(142, "Error: ") + ex.Message);
 				Importer.Failed = true;
-				// UserAborted is set after an error so that the finish handler treats the run as
-				// aborted.
-				UserAborted = true;
 			}
 		}
 

@@ -160,7 +160,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			flareImporter.ImportDocument = mImportDocument;
 			// The stylesheet takes the place of the primary stylesheet only when one has been set;
 			// otherwise the value chosen by the base class stays.
-			if (mImportDocument.Stylesheet != null)
+			if (!mImportDocument.Stylesheet.IsEmpty)
 			{
 				flareImporter.PrimaryCss = mImportDocument.Stylesheet;
 			}

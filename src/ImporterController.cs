@@ -321,10 +321,10 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                 }
                 catch(Exception e)
                 {
-                    // The error text is written to the preview file, but null is returned, so
-                    // callers get no preview address on failure.
+                    // The error text is written to the preview file, and that file is returned, so
+                    // callers show the failure.
                     FileSystem.Shared.TryWriteToDisk(XmlNodeCreator.ToXmlText(S.Get(148, "Preview failed: ") + e.Message), retUrl);
-                    return null;
+                    return retUrl;
                 }
             }
             else if (url != null && url.HasExtensionIn(CatapultCssFile.ExtensionList))
@@ -349,7 +349,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                 {
                     // for vector images, attempt to render the image to a PNG file and return that url instead
                     IVectorImageManager manager = AppComponentLoader.TryLoadVectorImageManagerInstance();
-                    if (manager.IsGhostscriptInstalled)
+                    if (manager != null && manager.IsGhostscriptInstalled)
                     {
 
                         // The rendered PNG goes to its own temporary file, and that file is
@@ -671,15 +671,10 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                 appendResults();
             }
             // cleanup
-            if (returnVal != null)
-            {
-                ExecContext.LogStandard(S.Get(9, "Deleting temporary folder {0}..."), mTempTargetFolder.ToFileSystemPath());
-                DeleteFolder(mTempTargetFolder);
-                DeleteFolder(mTempFolder);
-                return (bool)returnVal;
-            }
-
-            return true;
+            ExecContext.LogStandard(S.Get(9, "Deleting temporary folder {0}..."), mTempTargetFolder.ToFileSystemPath());
+            DeleteFolder(mTempTargetFolder);
+            DeleteFolder(mTempFolder);
+            return returnVal ?? true;
         }
 
         public bool ScanSourceFiles()
@@ -795,8 +790,9 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                     allXRefFormats.AddUnique(docXRefFormats);
                     allTableFormats.AddUnique(docTableFormats);
 
-                    // create new collections using the default stylesheets
-                    foreach (string tag in allParagraphFormats)
+                    // create new collections using the default stylesheets, each from the document
+                    // that uses the tags
+                    foreach (string tag in docParagraphFormats)
                     {
                         CssRulesetItem rule = mStyleImporter.CreateParagraphCssRule(doc, tag);
 
@@ -805,7 +801,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                         paraRules.Add(rule);
                     }
 
-                    foreach (string tag in allCharacterFormats)
+                    foreach (string tag in docCharacterFormats)
                     {
                         CssRulesetItem rule = mStyleImporter.CreateCharacterCssRule(doc, tag);
 
@@ -814,7 +810,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                         charRules.Add(rule);
                     }
 
-                    foreach (string tag in allXRefFormats)
+                    foreach (string tag in docXRefFormats)
                     {
                         CssRulesetItem rule = mStyleImporter.CreateXRefCssRule(doc, tag);
 
@@ -823,7 +819,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                         xrefRules.Add(rule);
                     }
 
-                    foreach (string tag in allTableFormats)
+                    foreach (string tag in docTableFormats)
                     {
                         CssRulesetItem rule = mStyleImporter.CreateTableCssRule(doc, tag);
 

@@ -190,7 +190,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 						FileSystem.Shared.TryWriteToDisk(Dialog.GetPreviewStream(string.Format("<img src=\"{0}\" alt=\"{0}\"/>", url.ToFileSystemPath())), TempUrl);
 						mBrowser.Navigate(TempUrl.ToString());
 					} else if (url.Extension == "eps" || url.Extension == "ps" || url.Extension == "svg") {
-						if (VectorImageManager.IsGhostscriptInstalled) {
+						if (VectorImageManager != null && VectorImageManager.IsGhostscriptInstalled) {
 							// A new temporary PNG is made on each vector preview and is not
 							// reused.
 							Url tempUrl = Url.GenerateTemporary("png");

@@ -67,6 +67,19 @@ public class ImportTests
 	}
 
 	[Fact]
+	public void WithoutAChosenStylesheetThePrimaryStylesheetIsKept()
+	{
+		string folder = Support.NewFolder();
+		using (ImportWizardDialog wizard = ReadyToImport(folder))
+		{
+			wizard.PrimaryCss = new Url(Support.Sample("styles.css"));
+			Support.When<ResultDialog>(d => true, d => Support.Click(d, "mOK"));
+			Support.Click(wizard, "mFinish");
+		}
+		Assert.Contains("Content/Resources/Stylesheets/styles.css", Support.Files(Path.Combine(folder, "Guide"), "*"));
+	}
+
+	[Fact]
 	public void CancellingTheResultDialogLeavesNoProject()
 	{
 		string folder = Support.NewFolder();
@@ -132,6 +145,10 @@ public class ImportTests
 		File.SetLastWriteTime(mif, DateTime.Now.AddMinutes(1));
 		controller.CollectUsedData(mifs);
 		Assert.Equal(4, controller.GetUsedParagraphStyles().Count);
+
+		settings = new CatapultImportFrameFile(null);
+		new ImporterController { ImportDocument = settings }.CollectUsedData(new UrlList(new StringList { Support.Sample("ch1.fm"), Support.Sample("ch2.fm") }));
+		Assert.Single(settings.ParagraphStyleDefinitions, r => r.Tag == "ContentsTOC");
 	}
 
 	[Fact]

@@ -109,6 +109,8 @@ public class ReimportTests
 		Assert.True(reimport.ImportAsync().Result);
 		Assert.Equal(new[] { "Introduction.htm", "Resources/Stylesheets/intro.css" }, Support.Files(content, "*"));
 		Assert.Contains("Edited", File.ReadAllText(edited));
+		Assert.False(reimport.TempTargetFolder.DoesDirectoryExist());
+		Assert.False(reimport.TempFolder.DoesDirectoryExist());
 
 		CatapultImportFrameFile rewritten = new CatapultImportFrameFile(null);
 		Assert.True(rewritten.TryLoad(settings.SourceUrl, false));
