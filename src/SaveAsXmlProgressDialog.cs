@@ -25,6 +25,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 		private IUrl mTempUrl;
 		private IUrlList mUrls;
 		private UrlList mCollectedSourceFiles;
+		private bool mAbandoned;
 		private IContainer components;
 		private ProgressBar mProgress;
 		private Button mCancel;
@@ -224,6 +225,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			this.mOutBookUrls = new UrlList();
 			mBadFiles = new UrlList();
 			mCollectedSourceFiles = new UrlList();
+			mAbandoned = false;
 
 			// Progress is sized to the top-level list only and is widened later when a book adds
 			// its chapters.
@@ -258,6 +260,11 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 
 			foreach (var inUrl in fms)
 			{
+				// Once the user declines to go on after a missing chapter, no further file is scanned.
+				if (mAbandoned)
+				{
+					return;
+				}
 				var fm = inUrl;
 
 				ExecContext.SetStatus(fm.ToUIString());
@@ -274,9 +281,13 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 
 				if (fm.HasExtensionIn("fm;book"))
 				{
-					// Output is named by the source file name alone, so two sources with the same
-					// name in different folders share one MIF file.
+					// Output is named by the source file name; a second source with the same name
+					// in another folder gets a MIF file of its own.
 					var outUrl = mTempUrl.AddFile(fm.Name, "mif").ToUrl();
+					if (mOutUrls.Concat(mOutBookUrls).Any(u => u.Equals(outUrl) && !fm.Equals(u.Tag)))
+					{
+						outUrl = mTempUrl.AddFile(fm.GetHashCode().ToString("x") + "-" + fm.Name, "mif").ToUrl();
+					}
 					outUrl.Tag = fm;
 
 					// Reuses an existing MIF only when it is newer than the source; a book is
@@ -334,6 +345,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 
 						mBadFiles.Add(fm);
 						Failed = true;
+						mAbandoned = true;
 						return;
 					}
 

@@ -50,6 +50,18 @@ public class ScanTests
 	}
 
 	[Fact]
+	public void ChaptersWithTheSameNameInTwoFoldersAreSavedAsMifsOfTheirOwn()
+	{
+		string first = Path.Combine(Support.NewFolder(), "ch1.fm"), second = Path.Combine(Support.NewFolder(), "ch1.fm");
+		File.Copy(Support.Sample("ch1.fm"), first);
+		File.Copy(Support.Sample("ch2.fm"), second);
+		ImporterController scanner = Scanner(true, first, second);
+		Assert.True(scanner.ScanSourceFiles());
+		Assert.Equal(2, scanner.MifFiles.Distinct().Count());
+		Assert.Contains("CellBody", scanner.GetUsedParagraphStyles());
+	}
+
+	[Fact]
 	public void LockFilesAreRemovedAndASharePointDocumentIsScannedFromALocalCopy()
 	{
 		string folder = Support.NewFolder();
