@@ -110,6 +110,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 					// Update UI.
 					RootDialog.UpdateUITree( mPickTarget );
 				}
+				folderDlg.Dispose();
 
 				// Returning true marks the click as handled, even when the browser was cancelled.
 				return true;

@@ -59,7 +59,10 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
             this.mPreview.Text = S.Get(72, "Preview");
             this.mMap.Text = S.Get(83, "Map");
             this.mUnmap.Text = S.Get(84, "Unmap");
-            this.Text = S.Get(85, "Paragraph Style Mapping");
+            // A page made for a map type keeps the title its constructor chose.
+            if (this.mPathPrefix == null) {
+                this.Text = S.Get(85, "Paragraph Style Mapping");
+            }
         }
 
         /// <summary>
@@ -273,8 +276,14 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
         protected override void OnSetPath(PropertyPath path, object val) {
             if (path.TryGetAt(0) == this.mPathPrefix) {
                 // A change under this page's own prefix, such as a Map or Unmap being replayed
-                // through the property path, reruns activation so both tables are rebuilt from the
-                // current import map instead of patching individual rows.
+                // through the property path, is applied to the import map (null removes the
+                // mapping), then activation reruns so both tables are rebuilt from the current
+                // import map instead of patching individual rows.
+                if (val == null) {
+                    this.mImportMap.Remove(path.TryGetAt(1));
+                } else {
+                    this.mImportMap[path.TryGetAt(1)] = val as string;
+                }
                 this.OnDialogActivated(new EventArgs());
             } else {
                 base.OnSetPath(path, val);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Reflection;
@@ -266,15 +267,15 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 
 		protected void MoveDown()
 		{
-			// The selected block is reinserted one slot past the last selected row, counted after
+			// The selected block is reinserted one slot past the first selected row, counted after
 			// the selected rows are taken out; the value is capped at the count of remaining rows.
-			// With rows 0 to 4 and rows 1 and 2 selected, the block lands at index 3 of the three
-			// remaining rows, that is, at the end.
-			int index = sync_attribute_SourceFiles.SelectedRows[sync_attribute_SourceFiles.SelectedRows.Count-1].Index;
+			// With rows 0 to 4 and rows 1 and 2 selected, the block lands at index 2 of the three
+			// remaining rows, so it then fills rows 2 and 3.
+			int index = GetFirstSelectedRowIndex(sync_attribute_SourceFiles);
 			index++;
 
 			UrlList sel = new UrlList();
-			foreach (DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows)
+			foreach (DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index))
 			{
 				sel.Add(new Url(row.Tag.ToString()));
 			}
@@ -317,9 +318,9 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			index--;
 
 			UrlList sel = new UrlList();
-			// The block is reinserted in the order the grid reports its selected rows, which may
-			// differ from the order on screen.
-			foreach (DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows)
+			// The block is reinserted in its order on screen, whatever order the grid reports its
+			// selected rows in.
+			foreach (DataGridViewRow row in sync_attribute_SourceFiles.SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index))
 			{
 				sel.Add(new Url(row.Tag.ToString()));
 			}

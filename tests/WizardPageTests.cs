@@ -26,10 +26,10 @@ public class WizardPageTests
 		return Support.Find<T>(wizard.FindPage(page), name);
 	}
 
-	static void Select(DataGridView grid, string value)
+	static void Select(DataGridView grid, params string[] values)
 	{
 		foreach (DataGridViewRow row in grid.Rows)
-			row.Selected = row.Cells[0].Value as string == value;
+			row.Selected = values.Contains(row.Cells[0].Value as string);
 	}
 
 	static string[] Column(DataGridView grid, string column)
@@ -71,16 +71,21 @@ public class WizardPageTests
 	{
 		string odd = Path.Combine(Support.NewFolder(), "odd#name.mif");
 		File.Copy(Support.Sample("intro.mif"), odd);
-		string[] files = { Support.Sample("intro.mif"), Support.Sample("guide.mif"), Support.Sample("ch1.fm") };
+		string[] files = { Support.Sample("intro.mif"), Support.Sample("guide.mif"), Support.Sample("ch1.fm"), Support.Sample("ch2.fm") };
 		using (ImportWizardDialog wizard = Open("SourceFilesFrameMaker", w => w.PropertyBag["attribute_SourceFiles"] = string.Join("|", files)))
 		{
 			DataGridView grid = Find<DataGridView>(wizard, "SourceFilesFrameMaker", "sync_attribute_SourceFiles");
 			Select(grid, files[0]);
 			Support.Click(wizard.FindPage("SourceFilesFrameMaker"), "mDown");
-			Assert.Equal(new[] { files[1], files[0], files[2] }, Column(grid, "SourceFile"));
+			Assert.Equal(new[] { files[1], files[0], files[2], files[3] }, Column(grid, "SourceFile"));
 			Support.Click(wizard.FindPage("SourceFilesFrameMaker"), "mUp");
 			Assert.Equal(files, Column(grid, "SourceFile"));
-			Select(grid, files[2]);
+			Select(grid, files[0], files[1]);
+			Support.Click(wizard.FindPage("SourceFilesFrameMaker"), "mDown");
+			Assert.Equal(new[] { files[2], files[0], files[1], files[3] }, Column(grid, "SourceFile"));
+			Support.Click(wizard.FindPage("SourceFilesFrameMaker"), "mUp");
+			Assert.Equal(files, Column(grid, "SourceFile"));
+			Select(grid, files[2], files[3]);
 			Support.Click(wizard.FindPage("SourceFilesFrameMaker"), "mRemove");
 			Assert.Equal(files.Take(2), Column(grid, "SourceFile"));
 			Assert.Equal(files[0] + "|" + files[1], wizard.PropertyBag.GetString("attribute_SourceFiles"));
