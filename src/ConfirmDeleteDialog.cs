@@ -244,17 +244,17 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 				foreach (UrlTimeStamp uts in mOutUrls)
 				{
 					IUrl u = uts.Url;
-					DataGridViewRow dnRow = AddRow(mTable);
-					dnRow.Tag = u;
+					DataGridViewRow row = AddRow(mTable);
+					row.Tag = u;
 					// Every row starts unchecked, so nothing is overwritten unless the user ticks
 					// it.
-					dnRow.Cells[COL_Action].Value = false;
-					dnRow.Cells[COL_Topic].Value = u.Name;
-					dnRow.Cells[COL_ChangeDate].Value = u.TryGetLastWriteTime().ToString();
+					row.Cells[COL_Action].Value = false;
+					row.Cells[COL_Topic].Value = u.Name;
+					row.Cells[COL_ChangeDate].Value = u.TryGetLastWriteTime().ToString();
 					// The folder is shown relative to ProjectRoot, so ProjectRoot should be set
 					// before the dialog is shown.
-					dnRow.Cells[COL_Location].Value = u.ToFolder().ToRelative(ProjectRoot);
-					dnRow.Cells[COL_Type].Value = u.Extension;
+					row.Cells[COL_Location].Value = u.ToFolder().ToRelative(ProjectRoot);
+					row.Cells[COL_Type].Value = u.Extension;
 				}
 			}
 		}

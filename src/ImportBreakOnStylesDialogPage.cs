@@ -268,17 +268,17 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
         // Remove selected 'New Topic' Styles
         protected void Remove() {
             // Keep all unselected rows in list
-            StringList movedList = new StringList();
+            StringList keptList = new StringList();
             // Remove rebuilds the list from the unselected rows and keeps their order, so no
             // re-sort is needed. If every row is selected, the bound list ends up empty.
             foreach (System.Windows.Forms.DataGridViewRow row in mTopicStyles.Rows) {
                 if (!row.Selected) {
                     string style = row.Cells["Style"].Value as string;
-                    movedList.Add(style);
+                    keptList.Add(style);
                 }
             }
 
-            AddList(mTopicStyles, movedList, true);
+            AddList(mTopicStyles, keptList, true);
 
             // Trigger sync build
             RunOperation(mTopicStyles);

@@ -73,7 +73,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
          label5.Text = S.Get(31, "Threshold:");
          label6.Text = S.Get(32, "characters");
          sync_attribute_AutoSync.Text = S.Get(171, "Auto-reimport before 'Generate Output'");
-         mChararacterLabel.Text = S.Get(32, "characters");
+         mCharacterLabel.Text = S.Get(32, "characters");
          mFilenameLengthLabel.Text = S.Get(39, "Approximate Filename Length:");
          sync_attribute_EnablePassthroughMarkers.Text = S.Get(172, "Enable 'Passthrough' Markers");
          label8.Text = S.Get(159, "Passthrough Marker  Format:");
@@ -322,7 +322,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
          sync_attribute_MinCharLimit = new System.Windows.Forms.ComboBox();
          label6 = new System.Windows.Forms.Label();
          sync_attribute_AutoSync = new System.Windows.Forms.CheckBox();
-         mChararacterLabel = new System.Windows.Forms.Label();
+         mCharacterLabel = new System.Windows.Forms.Label();
          mFilenameLengthLabel = new System.Windows.Forms.Label();
          sync_attribute_FilenameLength = new System.Windows.Forms.NumericUpDown();
          sync_attribute_EnablePassthroughMarkers = new System.Windows.Forms.CheckBox();
@@ -529,15 +529,15 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
          sync_attribute_AutoSync.TabIndex = 18;
          sync_attribute_AutoSync.Text = "Auto-reimport before 'Generate Output'";
          //
-         // mChararacterLabel
+         // mCharacterLabel
          //
-         mChararacterLabel.AutoSize = true;
-         mChararacterLabel.Location = new System.Drawing.Point(61, 98);
-         mChararacterLabel.Margin = new System.Windows.Forms.Padding(3, 5, 5, 5);
-         mChararacterLabel.Name = "mChararacterLabel";
-         mChararacterLabel.Size = new System.Drawing.Size(75, 17);
-         mChararacterLabel.TabIndex = 21;
-         mChararacterLabel.Text = "characters";
+         mCharacterLabel.AutoSize = true;
+         mCharacterLabel.Location = new System.Drawing.Point(61, 98);
+         mCharacterLabel.Margin = new System.Windows.Forms.Padding(3, 5, 5, 5);
+         mCharacterLabel.Name = "mCharacterLabel";
+         mCharacterLabel.Size = new System.Drawing.Size(75, 17);
+         mCharacterLabel.TabIndex = 21;
+         mCharacterLabel.Text = "characters";
          //
          // mFilenameLengthLabel
          //
@@ -779,7 +779,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
          tableLayoutPanel4.Controls.Add(sync_attribute_EnablePassthroughMarkers, 2, 2);
          tableLayoutPanel4.Controls.Add(sync_attribute_FilenameLength, 0, 3);
          tableLayoutPanel4.Controls.Add(sync_attribute_CreateTableStyleForTables, 0, 5);
-         tableLayoutPanel4.Controls.Add(mChararacterLabel, 1, 3);
+         tableLayoutPanel4.Controls.Add(mCharacterLabel, 1, 3);
          tableLayoutPanel4.Location = new System.Drawing.Point(0, 395);
          tableLayoutPanel4.Margin = new System.Windows.Forms.Padding(0);
          tableLayoutPanel4.Name = "tableLayoutPanel4";
@@ -871,7 +871,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
       private System.Windows.Forms.ComboBox sync_attribute_MinCharLimit;
       private System.Windows.Forms.Label label6;
       private System.Windows.Forms.CheckBox sync_attribute_AutoSync;
-      private System.Windows.Forms.Label mChararacterLabel;
+      private System.Windows.Forms.Label mCharacterLabel;
       private System.Windows.Forms.Label mFilenameLengthLabel;
       private System.Windows.Forms.NumericUpDown sync_attribute_FilenameLength;
       private TELTATRO.AppKit.CSHControl cshControl1;

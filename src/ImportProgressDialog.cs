@@ -83,8 +83,8 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 				}
 				logFile.Date = System.DateTime.Now;
 				logFile.Description = (string.Format(S.Get(139, "Import FrameMaker Documents, {0}"), mifFileName));
-				string dateTimeFormat = "{0} - {1} [{2}].{3}";
-				string logFileName = string.Format(dateTimeFormat, S.Get(2, "FrameMaker Import"), DateTime.Now.ToLongDateString(), DateTime.Now.ToShortTimeString(), LogFile.Extension) ;
+				string logFileNameFormat = "{0} - {1} [{2}].{3}";
+				string logFileName = string.Format(logFileNameFormat, S.Get(2, "FrameMaker Import"), DateTime.Now.ToLongDateString(), DateTime.Now.ToShortTimeString(), LogFile.Extension) ;
 				// Colons from the short time format are replaced, since file names may not contain
 				// them; for example "10:30" becomes "10.30".
 				logFileName = logFileName.Replace(":", ".");

@@ -77,32 +77,32 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 			if(c == mPickSource) {
 
 				// Create the file dialog
-				OpenFileDialog dRoc = new OpenFileDialog();
-				using(dRoc) {
+				OpenFileDialog fileDialog = new OpenFileDialog();
+				using(fileDialog) {
 
 					// Restore from registry
-					RestoreFileDialog(dRoc, "ImportFrameWizardCss");
+					RestoreFileDialog(fileDialog, "ImportFrameWizardCss");
 
 					// Set the file filter
-					dRoc.Filter = "";
+					fileDialog.Filter = "";
 					// The filter is reset first so a filter restored from the registry is not
 					// extended with a second CSS entry.
-					dRoc.Filter += S.Get(56, "CSS Stylesheets (*.css)|*.css");
+					fileDialog.Filter += S.Get(56, "CSS Stylesheets (*.css)|*.css");
 
 					// Single selection only
-					dRoc.Multiselect = false;
+					fileDialog.Multiselect = false;
 
 					// Execute the dialog
-					DialogResult result = dRoc.ShowDialog();
+					DialogResult result = fileDialog.ShowDialog();
 
 					// Store into the registry
-					StoreFileDialog(dRoc, "ImportFrameWizardCss");
+					StoreFileDialog(fileDialog, "ImportFrameWizardCss");
 
 					// File selected?
 					if(result == DialogResult.OK) {
 
 						// Only a single file can be chosen, so FileName is the whole selection.
-						SetControl(sync_attribute_Stylesheet,dRoc.FileName);
+						SetControl(sync_attribute_Stylesheet,fileDialog.FileName);
 
 						// RunOperation pushes the newly picked path through the page's sync
 						// machinery; setting the combobox text alone would not update it.
