@@ -55,7 +55,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
                 WizardDialog.ParentWizard.WizardSubheading = S.Get(69, "'New Topic' Styles...");
 
 				// After this page, the wizard moves on to the "OptionsFrameMaker" page.
-				WizardDialog.ParentWizard.SetNextPage(string.Format("Options{0}", "FrameMaker"));
+				WizardDialog.ParentWizard.SetNextPage("OptionsFrameMaker");
             }
 
             // The used styles are reloaded on every activation, and the preview is refreshed after
@@ -193,7 +193,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
                 if (WizardDialog.IsGoingBack) {
                     base.OnValidateInput(e);
                     return; // Allow ourself to go Back
-                } else if (((Dialog)WizardDialog).InClosing) {
+                } else if (WizardDialog.InClosing) {
                     return;
                 }
             }
@@ -213,7 +213,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
                 string style = row.Cells["Style"].Value as string;
                 movedStyles.Add(style);
 
-                // We don't use AddUniqueCI here in case there is alatin-i difference
+                // We don't use AddUniqueCI here in case there is a Latin-i difference
                 // in the custom config (the used doc is considered to have priority)
                 boundList.AddUnique(style);
             }
@@ -247,7 +247,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 
                     if (dialog.ImportDocument != null) {
                         // Filter out TOC and index styles
-                        System.Collections.Generic.List<string> paraStyles = (System.Collections.Generic.List<string>)dialog.ImportDocument.UsedParagraphStyles;
+                        StringList paraStyles = dialog.ImportDocument.UsedParagraphStyles;
                         paraStyles.Sort();
 
                         foreach (string p in paraStyles) {

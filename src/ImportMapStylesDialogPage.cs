@@ -131,7 +131,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 
                 if (this.WizardDialog != null) {
                     this.WizardDialog.ParentWizard.WizardSubheading = S.Get(74, "Paragraph Style Mapping...");
-                    this.WizardDialog.ParentWizard.SetNextPage(String.Format("MapStylesChar{0}", "FrameMaker"));
+                    this.WizardDialog.ParentWizard.SetNextPage("MapStylesCharFrameMaker");
                 }
 
                 if (!this.PreviewMode) {
@@ -150,7 +150,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 
                 if (this.WizardDialog != null) {
                     this.WizardDialog.ParentWizard.WizardSubheading = S.Get(75, "Character Style Mapping...");
-                    this.WizardDialog.ParentWizard.SetNextPage(String.Format("MapStylesXRef{0}", "FrameMaker"));
+                    this.WizardDialog.ParentWizard.SetNextPage("MapStylesXRefFrameMaker");
                     this.WizardDialog.ParentWizard.FinishAction = "Import";
                 }
 
@@ -481,8 +481,6 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
         }
 
         protected void MapStyle() {
-            IFrameImportDialog frameDialog = (IFrameImportDialog)((this.WizardDialog == null) ? this.RootDialog : this.WizardDialog);
-
             // The Map button is enabled only when exactly one target row is selected (see
             // OnUpdateUI), so row 0 is the chosen target. Every selected source row gets this same
             // target.
@@ -523,8 +521,6 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
         }
 
         protected void UnmapStyle() {
-            IFrameImportDialog frameDialog = (IFrameImportDialog)((this.WizardDialog == null) ? this.RootDialog : this.WizardDialog);
-
             foreach (DataGridViewRow row in this.mTable.SelectedRows) {
                 string s = row.Cells["SourceStyle"].Value as string;
 

@@ -139,11 +139,10 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
       {
          base.OnDialogActivated(e);
 
-         // These steps happen only when hosted as a wizard page. The next page name is built as
-         // "SelectStylesheet" + "FrameMaker", i.e. "SelectStylesheetFrameMaker".
+         // These steps happen only when hosted as a wizard page.
          if(WizardDialog != null) {
             WizardDialog.ParentWizard.WizardSubheading = S.Get(23, "Options...");
-            WizardDialog.ParentWizard.SetNextPage(string.Format("SelectStylesheet{0}", "FrameMaker"));
+            WizardDialog.ParentWizard.SetNextPage("SelectStylesheetFrameMaker");
          }
 
          // The same rule is repeated on activation, because the stored radio choice may already be

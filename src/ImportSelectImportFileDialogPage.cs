@@ -53,7 +53,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 					// settings persist across uses.
 					RestoreFileDialog(ofd, "ImportFrameWizardImportDoc"); //$NON-NLS-1$
 
-					AddFilterExtension(ofd, Branding.GetBrandedString(S.Get(167, "Flare FrameMaker Import Data")), "flimpfm"); //$NON-NLS-1$ //$NON-NLS-2$
+					AddFilterExtension(ofd, Branding.GetBrandedString(S.Get(167, "Flare FrameMaker Import Data")), CatapultImportFrameFile.Extension); //$NON-NLS-1$
 					ofd.Multiselect = false;
 
 					DialogResult result = ofd.ShowDialog();

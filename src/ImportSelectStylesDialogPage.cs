@@ -127,7 +127,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 					// Construct a pseudo URL
 					Url url = new Url();
 
-					// Iterface to the import dialoge
+					// Interface to the import dialog
 					IFrameImportDialog importDialog =
 					    (WizardDialog==null?RootDialog:WizardDialog) as IFrameImportDialog;
 
@@ -188,9 +188,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 
 				// Set next page
 				WizardDialog.ParentWizard.WizardSubheading = S.Get(58, "Stylesheet...");
-				// The next page name is built as "MapStylesParaFrameMaker".
-				WizardDialog.ParentWizard.SetNextPage(String.Format("MapStylesPara{0}", 
-				                                                    "FrameMaker"));
+				WizardDialog.ParentWizard.SetNextPage("MapStylesParaFrameMaker");
 			}
 
 			// Done

@@ -178,7 +178,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 		}
 
 		/// <summary>
-		/// Loads le contitem values from ImportDocument
+		/// Loads the wizard values from ImportDocument
 		/// </summary>
 		protected void LoadImportDocument()
 		{
@@ -223,7 +223,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
 			{
 				// The scan uses its own temporary folder. The importer built here only serves the
 				// scan; the one that runs the import is set up later in SetImporterSettings.
-				TempFolder = (IUrl)Url.GenerateTemporaryDirectory("FrameImport1");
+				TempFolder = Url.GenerateTemporaryDirectory("FrameImport1");
 				ImporterController importer = new ImporterController(ParentWizard);
 				importer.TempFolder = TempFolder;
 				importer.SourceFiles = mifFiles;

@@ -154,7 +154,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
             UrlTimeStampList changedUrls = mOutputFiles.ToChangedList();
             UrlTimeStampList overwriteUrls = new UrlTimeStampList();
 
-            // copy data form "ToChanged" to "overwritenUrls"
+            // copy data from "changedUrls" to "overwriteUrls"
             foreach (UrlTimeStamp url in changedUrls)
             {
                 if (url.Url.DoesFileExist())
@@ -196,7 +196,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                 mDeleteFiles.RemoveEqual(mImportDocument.Stylesheet);
             }
 
-            // collect nonNonOverwritableFiles
+            // collect non-overwritable files
             string pattern = Url.ExtensionListToPatternList(CatapultProject.ImageFileExtensionList);
             pattern += ";" + CatapultTopicFile.FilePatterns;
             pattern += ";" + CatapultCssFile.FilePatterns;
@@ -310,7 +310,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
             {
                 try
                 {
-                    CatapultTopicFile topic = new CatapultTopicFile((CatapultProject)this.Project);              
+                    CatapultTopicFile topic = new CatapultTopicFile(CatapultProject);              
                     topic.Load(url);
                     topic.CacheLinkSet();
                     topic.MakeAbsoluteLinks();
@@ -373,7 +373,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit
                     {
                         // Without the renderer, the preview is a message page rather than an
                         // image.
-                        FileSystem.Shared.TryWriteToDisk(Dialog.GetPreviewStream(string.Format(S.Get(27, "You must have Ghostscript installed to preview vector based images"))), retUrl);
+                        FileSystem.Shared.TryWriteToDisk(Dialog.GetPreviewStream(S.Get(27, "You must have Ghostscript installed to preview vector based images")), retUrl);
                         return retUrl;
                     }
                 }

@@ -200,7 +200,7 @@ namespace TELTATRO.CatapultFrameImportUserInterfaceKit {
 								VectorImageManager.SVGToPNG(url, tempUrl);
 							mBrowser.Navigate(tempUrl);
 						} else {
-							FileSystem.Shared.TryWriteToDisk(Dialog.GetPreviewStream((string.Format(S.Get(27, "You must have Ghostscript installed to preview vector based images")))), TempUrl);
+							FileSystem.Shared.TryWriteToDisk(Dialog.GetPreviewStream(S.Get(27, "You must have Ghostscript installed to preview vector based images")), TempUrl);
 							mBrowser.Navigate(TempUrl.ToString());
 						}
 					} else {
